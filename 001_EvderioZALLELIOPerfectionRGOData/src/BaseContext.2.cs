@@ -1,0 +1,17 @@
+using System.Data.Common;
+using System.Data.Entity;
+using Evderio.ZALLELIO.Perfection.RGO.DataContext.Interfaces;
+using Evderio.ZALLELIO.Perfection.RGO.Entities;
+
+namespace Evderio.ZALLELIO.Perfection.RGO.DataContext
+{
+    public class BaseContext : DbContext, IContext
+    {
+        public BaseContext(DbConnection dbConnection, bool v) : base(dbConnection, v) { }
+
+        DbSet<T> IContext.Set<T>()
+        {
+            return Set<T>();
+        }
+    }
+}
