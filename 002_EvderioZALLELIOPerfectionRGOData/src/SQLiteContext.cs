@@ -20,6 +20,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
                 RGODbContextInitializer RDbContextInitializer = new RGODbContextInitializer(modelBuilder);
                 Database.SetInitializer(RDbContextInitializer);
                 modelBuilder.Conventions.Remove<System.Data.Entity.ModelConfiguration.Conventions.PluralizingTableNameConvention>();
+                modelBuilder.Entity<SubjectRF>();
+                modelBuilder.Entity<Session>();
+                modelBuilder.Entity<RGORegionProfile>();
 
                 base.OnModelCreating(modelBuilder);
             }
