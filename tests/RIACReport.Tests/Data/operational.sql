@@ -1,0 +1,22 @@
+-- The operational source (an Access file on Windows) as SQLite: organisations, their forms, one table per form type, notes.
+CREATE TABLE SprORG (ID INTEGER, KOD_ORG TEXT, OKPO TEXT, INN TEXT, NAME_FULL TEXT, NAME_SHORT TEXT, DT_SU DATETIME, KOD_SRF TEXT);
+INSERT INTO SprORG VALUES
+ (1, '0001', '11111111', '7701000001', 'ООО Альфа', 'Альфа', NULL, '77'),
+ (2, '0002', '22222222', '7702000002', 'ООО Бета', NULL, '2019-06-30 00:00:00', '77'),
+ (3, '0003', '33333333', '7703000003', 'ООО Гамма', 'Гамма', '2020-03-01 00:00:00', '77'),
+ (4, '5001', '55555555', '5001000001', 'ООО Подмосковье', NULL, NULL, '50');
+CREATE TABLE FORMP (ID INTEGER, IDP INTEGER, FORM_NAME TEXT, F_BEG DATETIME, F_END DATETIME);
+INSERT INTO FORMP VALUES
+ (1, 1, 'F1', '2019-01-01 00:00:00', '2019-03-31 00:00:00'),
+ (2, 1, 'F1', '2019-04-01 00:00:00', '2019-06-30 00:00:00'),
+ (3, 1, 'F2', '2019-01-01 00:00:00', '2019-12-31 00:00:00'),
+ (4, 1, 'F1', '2019-07-01 00:00:00', '2019-09-30 00:00:00'),
+ (5, 1, 'F1', '2018-01-01 00:00:00', '2018-12-31 00:00:00'),
+ (6, 2, 'F2', '2019-01-01 00:00:00', '2019-03-31 00:00:00'),
+ (7, 4, 'F1', '2019-01-01 00:00:00', '2019-03-31 00:00:00');
+CREATE TABLE F1 (IDF INTEGER, OpCod INTEGER);
+INSERT INTO F1 VALUES (1, 10), (2, 10), (4, 20), (5, 10), (7, 10);
+CREATE TABLE F2 (IDF INTEGER, OpCod INTEGER);
+INSERT INTO F2 VALUES (3, 10), (6, 20);
+CREATE TABLE NoteF (IDF INTEGER, PRIM TEXT);
+INSERT INTO NoteF VALUES (1, 'Лицензия 1 от 01.02.2018'), (2, 'Лицензия 2 от 01.04.2019'), (3, 'Решение 5 от 10.01.2019'), (5, 'Лицензия 0');
