@@ -111,8 +111,8 @@ namespace RIACReport.Tests
 
             var excelOnly = new Dictionary<int, string> { { 2, Path.Combine(folder, "only.xlsx") } };
             former.FormReport(Header(), cOrganisations, excelOnly, false, 2);
-            Assert.True(File.Exists(excelOnly[2]));
-            Assert.Equal(2, Directory.GetFiles(folder).Length - 1);
+            // Only the Excel document is added to the two of the first report.
+            Assert.Equal(new[] { "only.xlsx", "report.docx", "report.xlsx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(x => x));
         }
     }
 }
