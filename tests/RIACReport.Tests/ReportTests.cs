@@ -77,6 +77,7 @@ namespace RIACReport.Tests
                     Assert.DoesNotContain(tag, text);
                 Assert.Contains("Годовой отчет РИАЦ: г. Москва, 2019 год", text);
                 Assert.Contains("ОУИВ: Управление (ОУСУЦ)", text);
+                Assert.Contains("Руководитель: Начальник Иванов И.И.", text);
                 Assert.Contains("Руководитель: Директор Петров П.П.", text);
                 Assert.Contains("Ответственный: Инспектор Орлов О.О.", text);
                 Assert.Contains("Телефон: 222, факс: 223, e-mail: centr@mail.ru", text);
