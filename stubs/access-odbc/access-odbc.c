@@ -62,7 +62,8 @@ SQLRETURN SQLDriverConnect(SQLHDBC hdbc, SQLHWND hwnd, SQLCHAR *in, SQLSMALLINT 
     }
 
     size_t length = inLength == SQL_NTS ? strlen((const char *)in) : (size_t)inLength;
-    char *connect = malloc(length * 2 + 1);
+    // "Dbq=" (4 bytes) grows to "Database=" (9): three times the length and the terminator always fit.
+    char *connect = malloc(length * 3 + 1);
     size_t written = 0;
     for (size_t i = 0; i < length; i++)
     {
