@@ -14,7 +14,7 @@ namespace RIACReport.Tests
     public class ExtractionTests
     {
         // A source file made from its SQL text under Data/ (read through the stand-in Access driver).
-        internal static string MakeSource(string sqlName)
+        private static string MakeSource(string sqlName)
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mdb");
             using (var connection = new SQLiteConnection("Data Source=" + path))

@@ -32,7 +32,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Model
             {
                 var lStored = lContext.Set<RGORegionProfile>().Find(profile.RegionCode);
                 if (lStored == null)
-                    lContext.Set<RGORegionProfile>().Add(profile.DClone());
+                    lContext.Set<RGORegionProfile>().Add(profile);
                 else
                     profile.CloneTo(lStored);
                 lContext.SaveChanges();
