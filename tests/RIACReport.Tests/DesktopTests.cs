@@ -87,6 +87,8 @@ namespace RIACReport.Tests
             directory.RIACHeadPosition = "Директор";
             directory.RIACHeadFullname = "Петров П.П.";
             directory.RIACEmail = "riac@mail.ru";
+            directory.SignatoryPosition = "Министр";
+            directory.SignatoryFullname = "Сидоров С.С.";
             Assert.False(directory.IsNotAllowedToSave);
             Assert.False(worker.IsValidAsForm30(77));
             directory.SaveCommand.Execute(null);
@@ -98,6 +100,7 @@ namespace RIACReport.Tests
             Assert.Equal("Управление", again.OUIVName);
             Assert.Equal("Петров П.П.", again.RIACHeadFullname);
             Assert.Equal("riac@mail.ru", again.RIACEmail);
+            Assert.Equal("Министр Сидоров С.С.", again.SignatoryPosition + " " + again.SignatoryFullname);
             Assert.Equal("", again["OUIVName"] + again["RIACEmail"]);
 
             var model = Start(connectString);
@@ -111,6 +114,8 @@ namespace RIACReport.Tests
             Assert.Equal(cRequired, again["OUIVName"]);
             again.RIACEmail = new string('a', 101);
             Assert.Equal("Ошибка заполнения поля", again["RIACEmail"]);
+            directory.SignatoryPosition = new string('a', 201);
+            Assert.Equal("Ошибка заполнения поля", directory["SignatoryPosition"]);
             Assert.False(again.IsNotAllowedToSave);
 
             again.ActiveTabIndex = 1;

@@ -328,6 +328,32 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
 			}
 		}
 
+		/// <summary>
+		/// Должность подписанта
+		/// </summary>
+		public string SignatoryPosition
+		{
+			get { return mCurrentOUIVRIACState.SignatoryPosition; }
+			set
+			{
+				mCurrentOUIVRIACState.SignatoryPosition = value;
+				OnPropertyChanged(nameof(SignatoryPosition));
+			}
+		}
+
+		/// <summary>
+		/// ФИО подписанта
+		/// </summary>
+		public string SignatoryFullname
+		{
+			get { return mCurrentOUIVRIACState.SignatoryFullname; }
+			set
+			{
+				mCurrentOUIVRIACState.SignatoryFullname = value;
+				OnPropertyChanged(nameof(SignatoryFullname));
+			}
+		}
+
 		#endregion
 		#region --> РЕГИОН --> РИАЦ
 
