@@ -132,5 +132,13 @@ namespace RIACReport.Tests
             Assert.False(worker.IsValidAsForm30(77));
             Assert.False(Start(connectString).IsAllowedToSave);
         }
+
+        [Fact]
+        public void Help_ThePdfThatBothHelpCommandsOpen_LiesBesideTheProgram()
+        {
+            // Both commands hand this path to the shell (Mono here runs no viewer for it).
+            var help = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RGOHelp.pdf");
+            Assert.Equal("%PDF", File.ReadAllText(help).Substring(0, 4));
+        }
     }
 }
