@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using Evderio.ZALLELIO.Perfection.RGO.Desktop.Common.Interface;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.IoC;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Model.Interfaces;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Properties;
@@ -103,12 +106,26 @@ namespace RIACReport.Tests
             Assert.Equal("Министр Сидоров С.С.", again.SignatoryPosition + " " + again.SignatoryFullname);
             Assert.Equal("", again["OUIVName"] + again["RIACEmail"]);
 
-            var model = Start(connectString);
+            var model = (ReportGenerationViewModel)container.Resolve<IReportGenerationViewModel>();
             model.SubjectCode = 76;
             model.Period = new DateTime(2019, 1, 1);
             model.ExcelReport = true;
             model.AnnualSource = Path.GetTempFileName();
             Assert.True(model.IsAllowedToSave);
+
+            // Two reports in one run; with no document ticked the processor asks for no file.
+            model.ExcelReport = false;
+            model.AnnualSource += ".none";
+            var passed = new List<int>();
+            container.Resolve<IStepNotifier>().OnStepChange += (left, total) => passed.Add(total - left);
+            for (int i = 0; i < 2; i++)
+            {
+                var first = passed.Count;
+                model.CreateReportCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => model.AvailableForEdit, 60000));
+                Assert.Equal(0, passed[first]);
+                Assert.Equal("Отчет построен", model.StepName);
+            }
 
             again.OUIVName = "";
             Assert.Equal(cRequired, again["OUIVName"]);

@@ -18,5 +18,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Common.Interface
         void StartEvent(Guid stepId, string notification);
 
         void EndEvent(Guid stepId, string notification);
+
+        void Reset();
     }
 }

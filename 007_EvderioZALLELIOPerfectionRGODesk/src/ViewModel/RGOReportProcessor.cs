@@ -85,6 +85,11 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
                 mLogKeeper.Reset();
             }
 
+            if (mStepNotifier != null)
+            {
+                mStepNotifier.Reset();
+            }
+
             BackgroundWorker worker = new BackgroundWorker();
             worker.WorkerReportsProgress = true;
 
