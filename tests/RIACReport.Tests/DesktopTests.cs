@@ -113,7 +113,8 @@ namespace RIACReport.Tests
             model.AnnualSource = Path.GetTempFileName();
             Assert.True(model.IsAllowedToSave);
 
-            // Two reports in one run; with no document ticked the processor asks for no file.
+            // Two reports in one run. With no document ticked the processor asks for no file;
+            // with no source file found the log stays empty.
             model.ExcelReport = false;
             model.AnnualSource += ".none";
             var passed = new List<int>();
