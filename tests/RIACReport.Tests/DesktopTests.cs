@@ -118,7 +118,7 @@ namespace RIACReport.Tests
             model.ExcelReport = false;
             model.AnnualSource += ".none";
             var passed = new List<int>();
-            container.Resolve<IStepNotifier>().OnStepChange += (left, total) => passed.Add(total - left);
+            container.Resolve<IStepNotifier>().OnStepChange += (left, total) => { lock (passed) passed.Add(total - left); };
             for (int i = 0; i < 2; i++)
             {
                 var first = passed.Count;

@@ -36,7 +36,8 @@ namespace RIACReport.Tests
             var extractor = container.Resolve<IRGOSourceDataExtractor>();
             var notifier = (RGOStepNotifier)container.Resolve<IStepNotifier>();
             var started = new List<string>();
-            notifier.OnStartEvent += started.Add;
+            // Both sources are read at once, on two threads.
+            notifier.OnStartEvent += x => { lock (started) started.Add(x); };
 
             ((IStepNotificator)extractor).StepInit();
             var rows = extractor.ExtractData(operational, annual, 77, 2019);
