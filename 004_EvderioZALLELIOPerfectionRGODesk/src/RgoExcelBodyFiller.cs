@@ -72,7 +72,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
         private void FillCell(ExcelWorksheet worksheet, int index, string fieldName, object value, Action<ExcelRangeBase> additionStyle = null)
         {
             ExcelColor colorFromTheme = worksheet.Cells[1, 1].Style.Border.Bottom.Color;
-            var sborderColor = System.Drawing.ColorTranslator.FromHtml("#" + colorFromTheme.Rgb);
+            var sborderColor = string.IsNullOrEmpty(colorFromTheme.Rgb) ? Color.Black : System.Drawing.ColorTranslator.FromHtml("#" + colorFromTheme.Rgb);
             var range = worksheet.Cells[index, mHeaders[fieldName]];
             range.Style.Border.BorderAround(ExcelBorderStyle.Thin, sborderColor);
             range.Value = value;

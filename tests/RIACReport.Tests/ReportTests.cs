@@ -7,6 +7,8 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Common.Interface;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Dtos;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.IoC;
+using Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports;
+using Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Interface;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.Services;
 using Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel;
@@ -108,6 +110,29 @@ namespace RIACReport.Tests
                 Assert.Equal(new[] { "2", "-", "22222222", "ООО Бета", "", "", "1", "", "Снято с регистрации 30.06.2019" },
                     Enumerable.Range(1, 9).Select(j => body.Cells[5, j].Text));
                 Assert.Equal(ExcelBorderStyle.Thin, body.Cells[5, 9].Style.Border.Bottom.Style);
+
+                // A template whose first cell has no border colour of its own.
+                var bare = package.Workbook.Worksheets.Add("bare");
+                body.Cells["A2:I2"].Copy(bare.Cells["A2"]);
+                new RGOExcelBodyFiller(null).Fill(bare, cOrganisations.OrganizationReports);
+                Assert.Equal(ExcelBorderStyle.Thin, bare.Cells["D5"].Style.Border.Bottom.Style);
+
+                // Merged columns that their text outgrows: the narrower ones share the extra width, a wide one keeps its own.
+                bare.Column(11).Width = 2;
+                bare.Column(12).Width = 2;
+                bare.Column(13).Width = 10;
+                bare.Column(15).Width = 10;
+                bare.Column(16).Width = 10;
+                bare.Cells["K1"].Value = "Сведения о лицензии";
+                bare.Cells["O1"].Value = "Количество форм оперативных отчетов";
+                foreach (var merged in new[] { bare.Cells["K1:M1"], bare.Cells["O1:P1"] })
+                {
+                    merged.Merge = true;
+                    var needed = merged.MeasureTextWidth();
+                    merged.AutoFitColumnWidth();
+                    Assert.InRange(merged.GetWidth(), needed - 0.1, needed + 0.1);
+                }
+                Assert.Equal(10, bare.Column(13).Width);
             }
 
             var excelOnly = new Dictionary<int, string> { { 2, Path.Combine(folder, "only.xlsx") } };

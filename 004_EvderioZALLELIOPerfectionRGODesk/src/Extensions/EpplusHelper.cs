@@ -61,7 +61,6 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
                         var cDif = rrs - sz;
                         if (cDif >= extraSize)
                         {
-                            idx++;
                             break;
                         }
                     }
@@ -69,7 +68,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
                     idx++;
                 }
 
-                double average = (sz + extraSize) / (idx - 1);
+                double average = (sz + extraSize) / idx;
                 foreach (var row in rangeSizes.Take(idx))
                 {
                     sizes[row.index] = average;
@@ -231,19 +230,22 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
             if (string.IsNullOrEmpty(text)) return 0;
 
             var pixelWidth = ToPixelWidth(width);
-            var drawingFont = GetDrawingFont(font);
-
-            var textRect = graphics.MeasureString(text, drawingFont, pixelWidth);
-            return Math.Min(ToExcelHeight(textRect.Height), cMaxRowHeight);
+            using (var drawingFont = GetDrawingFont(font))
+            {
+                var textRect = graphics.MeasureString(text, drawingFont, pixelWidth);
+                return Math.Min(ToExcelHeight(textRect.Height), cMaxRowHeight);
+            }
         }
 
         private static double MeasureTextWidthInternal(Graphics graphics, string text, ExcelFont font)
         {
             if (string.IsNullOrEmpty(text)) return 0;
 
-            var drawingFont = GetDrawingFont(font);
-            var textRect = graphics.MeasureString(text, drawingFont);
-            return Math.Min(ToExcelWidth(textRect.Width), cMaxColumnWidth);
+            using (var drawingFont = GetDrawingFont(font))
+            {
+                var textRect = graphics.MeasureString(text, drawingFont);
+                return Math.Min(ToExcelWidth(textRect.Width), cMaxColumnWidth);
+            }
         }
 
         private static Font GetDrawingFont(ExcelFont font)

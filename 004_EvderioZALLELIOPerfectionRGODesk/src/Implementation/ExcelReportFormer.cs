@@ -39,11 +39,15 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
             var templatePath = Path.Combine(appPath, cTemplateName);
             if (!File.Exists(templatePath))
             {
+                Log(new FileNotFoundException(null, templatePath));
                 TheEnd();
                 return;
             }
-            var templateExcelPcg = GetTemplate(templatePath);
-            var reportContent = FillReport(form3_0, form3_1, templateExcelPcg);
+            byte[] reportContent;
+            using (var templateExcelPcg = GetTemplate(templatePath))
+            {
+                reportContent = FillReport(form3_0, form3_1, templateExcelPcg);
+            }
             try
             {
                 File.WriteAllBytes(savePath, reportContent);

@@ -41,6 +41,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
             var templatePath = Path.Combine(directory, cTemplateName);
             if (!File.Exists(templatePath))
             {
+                Log(new FileNotFoundException(null, templatePath));
                 TheEnd();
                 return;
             }
