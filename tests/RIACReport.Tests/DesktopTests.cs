@@ -42,6 +42,16 @@ namespace RIACReport.Tests
             Assert.Equal("file not found in the specified path", model["OperationalSource"]);
             Assert.Equal("file not found in the specified path", model["AnnualSource"]);
 
+            // A report started before a subject is chosen fails in the background, and says so
+            // (on a database of its own, which the end of that run still writes to).
+            var failing = Start(NewConnectString());
+            failing.WordReport = false;
+            failing.ExcelReport = false;
+            failing.CreateReportCommand.Execute(null);
+            Assert.True(SpinWait.SpinUntil(() => failing.AvailableForEdit, 60000));
+            Assert.Equal("Ошибка", failing.StepName);
+            Assert.True(failing.LogAvailable);
+
             model.SubjectCode = 76;
             model.Period = new DateTime(2000, 5, 5);
             Assert.Equal("date is incorrect", model["Period"]);

@@ -136,11 +136,11 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
 											// unchanged.
 											if (mProfileWorker != null)
 											{
-												// The snapshot is overwritten first, so the
-												// comparison on the line after the save is made
-												// against the values that were just saved.
-												mCurrentOUIVRIACState.CloneTo(mBaseOUIVRIACState);
+												// The snapshot is overwritten only after the save
+												// succeeds, so the comparison on the next line is
+												// made against the values that were just saved.
 												mProfileWorker.SaveProfile(mCurrentOUIVRIACState);
+												mCurrentOUIVRIACState.CloneTo(mBaseOUIVRIACState);
 												// Recomputed directly, because writing into the
 												// snapshot raises no property notification that
 												// would otherwise update the flag.

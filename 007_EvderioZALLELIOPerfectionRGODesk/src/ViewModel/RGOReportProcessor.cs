@@ -244,6 +244,14 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         {
             var worker = sender as BackgroundWorker;
             if (worker != null) worker.RunWorkerCompleted -= OnProcessingEnd;
+            if (args.Error != null)
+            {
+                if (mLogKeeper != null)
+                {
+                    mLogKeeper.Add(args.Error);
+                }
+                OnStepNotification("Ошибка");
+            }
             OnProcessingEnd();
         }
 

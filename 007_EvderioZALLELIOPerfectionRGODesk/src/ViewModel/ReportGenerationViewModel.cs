@@ -535,8 +535,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
                         saveDialog.Title  = "Выберите файл для сохранения лога";
                         saveDialog.Filter = "Text file (*.txt)|*.txt";
 
-                        // Failures from the dialog or from writing the file are caught and dropped
-                        // without a message. The text written is whatever the processor's GetLog
+                        // Failures from the dialog or from writing the file are caught and shown
+                        // in a message. The text written is whatever the processor's GetLog
                         // returns at that moment.
                         try
                         {
@@ -545,8 +545,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
                                 File.WriteAllText(saveDialog.FileName, mReportProcessor.GetLog());
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(ex.Message, "Лог не сохранен", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }));
             }
@@ -623,6 +624,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
                 // so each assignment re-runs Check and saves the session.
                 mAvailableForEdit = value;
                 OnPropertyChanged();
+                OnPropertyChanged("AvailableOperativeToClear");
+                OnPropertyChanged("AvailableAnnualToClear");
             }
         }
 
