@@ -59,6 +59,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             var result = new List<OrganizationReport>();
             var orgExtractor = new OrgExtractor(mLogKeeper);
             var orgs = orgExtractor.GetOrganizations(mConnection, region, false, year);
+            if (orgs == null)
+            {
+                return HandleAndReturnResult(new List<OrganizationReport>());
+            }
             var annForms = new AnnualFormExtractor(mLogKeeper);
             var annualForms = annForms.GetAnnulaForms(mConnection, year);
             if (annualForms == null)

@@ -92,6 +92,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                 {
                     Trace.WriteLine(exception);
                     Log(exception);
+                    mConnection.Close();
                     return null;
                 }
             }

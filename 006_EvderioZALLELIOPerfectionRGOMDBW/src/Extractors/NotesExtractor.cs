@@ -62,6 +62,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             {
                 Trace.WriteLine(exception);
                 Log(exception);
+                connection.Close();
                 return new Dictionary<int, string>();
             }
         }

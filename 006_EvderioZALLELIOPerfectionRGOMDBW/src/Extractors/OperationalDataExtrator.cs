@@ -88,8 +88,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             var inventarisationsArray = new HashSet<int>[formsNames.Count];
             Parallel.For(0, formsNames.Count, x =>
             {
-                var extractor = new InventoryExtractor(new OdbcConnection(@"Driver={Microsoft Access Driver (*.mdb, *.accdb)};Dbq=" + path), mLogKeeper);
-                inventarisationsArray[x] = extractor.GetData(formsNames[x]);
+                using (var extractor = new InventoryExtractor(new OdbcConnection(@"Driver={Microsoft Access Driver (*.mdb, *.accdb)};Dbq=" + path), mLogKeeper))
+                {
+                    inventarisationsArray[x] = extractor.GetData(formsNames[x]);
+                }
             });
             ISet<int> inventarisations = new HashSet<int>();
             foreach (var set in inventarisationsArray.Where(x => x != null))

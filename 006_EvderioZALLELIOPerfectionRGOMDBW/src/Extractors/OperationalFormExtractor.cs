@@ -67,6 +67,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             {
                 Trace.WriteLine(exception);
                 Log(exception);
+                connection.Close();
                 return null;
             }
         }

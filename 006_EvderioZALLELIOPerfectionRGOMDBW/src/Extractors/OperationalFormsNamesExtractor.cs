@@ -58,6 +58,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             {
                 Trace.WriteLine(exception);
                 Log(exception);
+                connection.Close();
                 return null;
             }
         }

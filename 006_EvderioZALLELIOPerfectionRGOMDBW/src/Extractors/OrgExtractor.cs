@@ -90,6 +90,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             {
                 Trace.WriteLine(ex);
                 Log(ex);
+                connection.Close();
                 return null;
             }
         }
