@@ -8,6 +8,6 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Entities
         public string OKPO { get; set; }
         public string INN { get; set; }
         public string Name { get; set; }
-        public DateTime? DeregestratoinDate { get; set; }
+        public DateTime? DeregistrationDate { get; set; }
     }
 }

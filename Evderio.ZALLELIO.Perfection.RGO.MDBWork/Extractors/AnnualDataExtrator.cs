@@ -63,8 +63,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             {
                 return HandleAndReturnResult(new List<OrganizationReport>());
             }
-            var annForms = new AnnualFormExtractor(mLogKeeper);
-            var annualForms = annForms.GetAnnulaForms(mConnection, year);
+            var annualFormExtractor = new AnnualFormExtractor(mLogKeeper);
+            var annualForms = annualFormExtractor.GetAnnualForms(mConnection, year);
             if (annualForms == null)
             {
                 return HandleAndReturnResult(new List<OrganizationReport>());
@@ -72,19 +72,19 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             var annualFormsGroup = annualForms.GroupBy(x => x.OrgId).ToDictionary(x => x.Key, x => x.Count());
             foreach (var org in orgs)
             {
-                var reporte = new OrganizationReport
+                var report = new OrganizationReport
                             {
                                 Key = org.RegistrationNumber + ";" + org.OKPO,
                                 Name = org.Name,
                                 OKPO = org.OKPO,
                                 RegistrationNumber = org.RegistrationNumber,
-                                DeregistrationDate = org.DeregestratoinDate
+                                DeregistrationDate = org.DeregistrationDate
                             };
                 if (annualFormsGroup.ContainsKey(org.Id))
                 {
-                    reporte.AnnualFormCount = annualFormsGroup[org.Id];
+                    report.AnnualFormCount = annualFormsGroup[org.Id];
                 }
-                result.Add(reporte);
+                result.Add(report);
             }
             
             return HandleAndReturnResult(result);

@@ -28,7 +28,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
 
         #region Public Methods
 
-        public List<AnnualForm> GetAnnulaForms(OdbcConnection connection, int year)
+        public List<AnnualForm> GetAnnualForms(OdbcConnection connection, int year)
         {
             var sqlString = @"SELECT ID, IDP FROM Forms where fYEAR = ?";
             try
@@ -50,10 +50,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                                          };
                         result.Add(annualForm);
                     }
-                    catch (Exception excetion)
+                    catch (Exception exception)
                     {
-                        Trace.WriteLine(excetion);
-                        Log(excetion);
+                        Trace.WriteLine(exception);
+                        Log(exception);
                     }
                 }
                 connection.Close();

@@ -79,10 +79,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         {
                             result.Add((int)dataReader["IDF"]);
                         }
-                        catch (Exception excetion)
+                        catch (Exception exception)
                         {
-                            Trace.WriteLine(excetion);
-                            Log(excetion);
+                            Trace.WriteLine(exception);
+                            Log(exception);
                         }
                     }
                     mConnection.Close();

@@ -30,11 +30,11 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
 
         public void Dispose()
         {
-            var tAux = mConnection;
+            var connection = mConnection;
             mConnection = null;
             try
             {
-                tAux.Dispose();
+                connection.Dispose();
             }
             catch (Exception e)
             {
@@ -60,10 +60,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         var val = (int)dataReader["IDF"];
                         result.Add(val);
                     }
-                    catch (Exception excetion)
+                    catch (Exception exception)
                     {
-                        Trace.WriteLine(excetion);
-                        Log(excetion);
+                        Trace.WriteLine(exception);
+                        Log(exception);
                     }
                 }
                 mConnection.Close();

@@ -46,8 +46,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         {
                             continue;
                         }
-                        var datasetsRes = new KeyValuePair<int, string>((int)dataReader["IDF"], (string)dataReader["PRIM"]);
-                        result.Add(datasetsRes);
+                        var note = new KeyValuePair<int, string>((int)dataReader["IDF"], (string)dataReader["PRIM"]);
+                        result.Add(note);
                     }
                     catch (Exception exception)
                     {

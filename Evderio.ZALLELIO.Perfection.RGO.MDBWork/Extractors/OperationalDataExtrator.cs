@@ -65,8 +65,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             }
             foreach (var org in orgs)
             {
-                if (org.DeregestratoinDate != null && org.DeregestratoinDate.Value.Year > year)
-                    org.DeregestratoinDate = null;
+                if (org.DeregistrationDate != null && org.DeregistrationDate.Value.Year > year)
+                    org.DeregistrationDate = null;
             }
 
             var opFormExtractor = new OperationalFormExtractor(mLogKeeper);
@@ -101,13 +101,13 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
 
                 foreach (var org in orgs)
                 {
-                    var reporte = new OrganizationReport
+                    var report = new OrganizationReport
                                   {
                                       Key = org.RegistrationNumber + ";" + org.OKPO,
                                       Name = org.Name,
                                       OKPO = org.OKPO,
                                       RegistrationNumber = org.RegistrationNumber,
-                                      DeregistrationDate = org.DeregestratoinDate
+                                      DeregistrationDate = org.DeregistrationDate
                                   };
 
                     if (opFormsDict.ContainsKey(org.Id))
@@ -142,15 +142,15 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         }
                         if (opFormCount != 0 || inventCount != 0)
                         {
-                            reporte.OperationalFormCount = opFormCount;
-                            reporte.InventarisationCount = inventCount;
+                            report.OperationalFormCount = opFormCount;
+                            report.InventarisationCount = inventCount;
                         }
                         if (resultFormNoteLines.Count != 0)
                         {
-                            reporte.Documents = string.Join(";\r\n", resultFormNoteLines.Values.Distinct());
+                            report.Documents = string.Join(";\r\n", resultFormNoteLines.Values.Distinct());
                         }
                     }
-                    result.Add(reporte);
+                    result.Add(report);
                 }
 
                 return HandleAndReturnResult(result);

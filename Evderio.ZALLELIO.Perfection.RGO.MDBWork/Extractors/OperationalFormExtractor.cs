@@ -54,10 +54,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                                             };
                         result.Add(operativeForm);
                     }
-                    catch (Exception excetion)
+                    catch (Exception exception)
                     {
-                        Trace.WriteLine(excetion);
-                        Log(excetion);
+                        Trace.WriteLine(exception);
+                        Log(exception);
                     }
                 }
                 connection.Close();

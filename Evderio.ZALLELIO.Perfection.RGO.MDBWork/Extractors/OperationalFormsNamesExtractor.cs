@@ -45,10 +45,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         var operativeFormName = (string) dataReader["FORM_NAME"];
                         result.Add(operativeFormName);
                     }
-                    catch (Exception excetion)
+                    catch (Exception exception)
                     {
-                        Trace.WriteLine(excetion);
-                        Log(excetion);
+                        Trace.WriteLine(exception);
+                        Log(exception);
                     }
                 }
                 connection.Close();

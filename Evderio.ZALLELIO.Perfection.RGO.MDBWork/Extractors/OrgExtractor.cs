@@ -63,7 +63,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
                         };
                         if(!(reader["DT_SU"] is DBNull))
                         {
-                            org.DeregestratoinDate = (DateTime)reader["DT_SU"];
+                            org.DeregistrationDate = (DateTime)reader["DT_SU"];
                         }
                         if (!(reader["NAME_FULL"] is DBNull))
                         {

@@ -12,20 +12,18 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
         private OperationalDataExtrator mOperationalExtractor;
         private AnnualDataExtrator mAnnualExtractor;
         private IStepNotifier mStepNotifier;
-        private ILogKeeper mlogKeeper;
+        private ILogKeeper mLogKeeper;
 
         public RGOMDBDataExtractor(IStepNotifier stepNotifier = null, ILogKeeper logKeeper = null)
         {
             mStepNotifier = stepNotifier;
-            mlogKeeper = logKeeper;
-            mOperationalExtractor = new OperationalDataExtrator(mStepNotifier, mlogKeeper);
-            mAnnualExtractor = new AnnualDataExtrator(mStepNotifier, mlogKeeper);
+            mLogKeeper = logKeeper;
+            mOperationalExtractor = new OperationalDataExtrator(mStepNotifier, mLogKeeper);
+            mAnnualExtractor = new AnnualDataExtrator(mStepNotifier, mLogKeeper);
         }
 
         public List<OrganizationReport> ExtractData(string operativeMDBPath, string annualMDBPath, int region, int year)
         {
-            List<OrganizationReport> result = new List<OrganizationReport>();
-
             List<OrganizationReport> operational = null;
             List<OrganizationReport> annual = null;
 
@@ -35,9 +33,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.MDBWork.Extractors
             taskOperational.Wait();
             taskAnnual.Wait();
 
-            result = Glue(operational, annual);
-
-            return result;
+            return Glue(operational, annual);
         }
 
         private List<OrganizationReport> Glue(List<OrganizationReport> operational, List<OrganizationReport> annual)
