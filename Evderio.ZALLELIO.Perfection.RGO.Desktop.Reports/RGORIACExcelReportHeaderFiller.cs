@@ -10,10 +10,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
     public class RGORIACExcelReportHeaderFiller
     {
         private const int cDefaultMaxStringLength = 2000;
-        private const char mHeaderColumn = 'A';
-        private const char mDataColumn = 'C';
-        private const int mDataColumnIndex = 3;
-        private const int mRowsStart = 2;
+        private const char cHeaderColumn = 'A';
+        private const char cDataColumn = 'C';
+        private const int cDataColumnIndex = 3;
+        private const int cRowsStart = 2;
         private ILogKeeper mLogKeeper;
         private HashSet<int> mSkip = new HashSet<int>() { 1, 8, 19 };
 
@@ -25,13 +25,13 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
         internal void FillSheet(ExcelWorksheet headSheet, Form3_0Dto reportData)
         {
             int lastRecordNumber = headSheet.Cells.End.Row;
-            for (int i = mRowsStart; i <= lastRecordNumber; i++)
+            for (int i = cRowsStart; i <= lastRecordNumber; i++)
             {
                 if (mSkip.Contains(i))
                 {
                     continue;
                 }
-                string numberText = headSheet.Cells[$"{mHeaderColumn}{i}"].Value?.ToString()?.Trim()?.ToLower();
+                string numberText = headSheet.Cells[$"{cHeaderColumn}{i}"].Value?.ToString()?.Trim()?.ToLower();
                 if (numberText == null)
                 {
                     continue;
@@ -41,88 +41,88 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
                     switch (numberText)
                     {
                         case "1.1":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.Year;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.Year;
                             break;
                         case "1.2":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.Region;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.Region;
                             break;
                         case "1.3":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.SubjectRF.Replace($"{reportData.Region} ", "");
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.SubjectRF.Replace($"{reportData.Region} ", "");
                             break;
                         case "1.4":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.SignatoryPosition;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.SignatoryPosition;
                             break;
                         case "1.5":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.SignatoryName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.SignatoryName;
                             break;
                         case "1.6":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = DateTime.Now.ToRusDateStringFormat();
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = DateTime.Now.ToRusDateStringFormat();
                             break;
                         case "2.1":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVFullName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVFullName;
                             break;
                         case "2.2":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVOUSUCName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVOUSUCName;
                             break;
                         case "2.3":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVAddress;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVAddress;
                             break;
                         case "2.4":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVHeaderPosition;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVHeaderPosition;
                             break;
                         case "2.5":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVHeaderFullName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVHeaderFullName;
                             break;
                         case "2.6":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVOperatorPosition;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVOperatorPosition;
                             break;
                         case "2.7":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVOperatorFullName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVOperatorFullName;
                             break;
                         case "2.8":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVPhone;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVPhone;
                             break;
                         case "2.9":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVFax;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVFax;
                             break;
                         case "2.10":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.OUIVEmail;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.OUIVEmail;
                             break;
                         case "3.1":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACFullName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACFullName;
                             break;
                         case "3.2":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACShortName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACShortName;
                             break;
                         case "3.3":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACAddress;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACAddress;
                             break;
                         case "3.4":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACHeaderPosition;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACHeaderPosition;
                             break;
                         case "3.5":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACHeaderFullName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACHeaderFullName;
                             break;
                         case "3.6":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.ExecutorPosition;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.ExecutorPosition;
                             break;
                         case "3.7":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.ExecutorName;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.ExecutorName;
                             break;
                         case "3.8":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.ExecutorPhone;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.ExecutorPhone;
                             break;
                         case "3.9":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.ExecutorEmail;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.ExecutorEmail;
                             break;
                         case "3.10":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACPhone;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACPhone;
                             break;
                         case "3.11":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACFax;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACFax;
                             break;
                         case "3.12":
-                            headSheet.Cells[$"{mDataColumn}{i}"].Value = reportData.RIACEmail;
+                            headSheet.Cells[$"{cDataColumn}{i}"].Value = reportData.RIACEmail;
                             break;
                         default:
                             continue;

@@ -26,21 +26,19 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
             };
         }
 
-        protected static string CarringText(string rawString)
+        protected static string EscapeXml(string rawString)
         {
             if (rawString == null)
             {
                 return "";
             }
-            string replaceString = rawString.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
-            return replaceString;
+            return rawString.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
         }
 
         protected WordprocessingDocument GetTemplate(string path)
         {
             mTemplateStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            var templageDoc = WordprocessingDocument.Open(mTemplateStream, false);
-            return templageDoc;
+            return WordprocessingDocument.Open(mTemplateStream, false);
         }
 
         protected static string GetTableDescription(OpenXmlElement table)
@@ -60,8 +58,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
 
         public static void CopyStructureFromSource(WordprocessingDocument report, WordprocessingDocument sourceDoc)
         {
-            foreach (IdPartPair Part in sourceDoc.Parts)
-                report.AddPart(Part.OpenXmlPart, Part.RelationshipId);
+            foreach (IdPartPair part in sourceDoc.Parts)
+                report.AddPart(part.OpenXmlPart, part.RelationshipId);
             report.MainDocumentPart.Document.Body.RemoveAllChildren();
         }
 
@@ -70,48 +68,18 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
             var innerText = element.InnerXml;
             foreach (var change in changeDict)
             {
-                innerText = innerText.Replace(change.Key, CarringText(change.Value));
+                innerText = innerText.Replace(change.Key, EscapeXml(change.Value));
             }
             element.InnerXml = innerText;
         }
 
-        protected void CloneSectionProperties(OpenXmlElement element, SectionProperties nSp)
+        protected void CloneSectionProperties(OpenXmlElement element, SectionProperties newSectionProps)
         {
-            SectionProperties sp = nSp;
-            OpenXmlElement[] openXmlElementArray1 = new OpenXmlElement[1];
-            int index1 = 0;
-            IEnumerable<FooterReference> footerReferences = element.Elements<FooterReference>();
-            OpenXmlElement openXmlElement1 = (footerReferences != null ? footerReferences.FirstOrDefault()?.CloneNode(true) : null);
-            openXmlElementArray1[index1] = openXmlElement1;
-            sp.Append(openXmlElementArray1);
-            SectionProperties sectionProperties1 = nSp;
-            OpenXmlElement[] openXmlElementArray2 = new OpenXmlElement[1];
-            int index2 = 0;
-            IEnumerable<PageSize> source1 = element.Elements<PageSize>();
-            OpenXmlElement openXmlElement2 = (source1 != null ? source1.FirstOrDefault()?.CloneNode(true) : null);
-            openXmlElementArray2[index2] = openXmlElement2;
-            sectionProperties1.Append(openXmlElementArray2);
-            SectionProperties sp3 = nSp;
-            OpenXmlElement[] openXmlElementArray3 = new OpenXmlElement[1];
-            int index3 = 0;
-            IEnumerable<PageMargin> source2 = element.Elements<PageMargin>();
-            OpenXmlElement openXmlElement3 = (source2 != null ? source2.FirstOrDefault()?.CloneNode(true) : null);
-            openXmlElementArray3[index3] = openXmlElement3;
-            sp3.Append(openXmlElementArray3);
-            SectionProperties sp4 = nSp;
-            OpenXmlElement[] openXmlElementArray4 = new OpenXmlElement[1];
-            int index4 = 0;
-            IEnumerable<Columns> source3 = element.Elements<Columns>();
-            OpenXmlElement openXmlElement4 = (source3 != null ? source3.FirstOrDefault()?.CloneNode(true) : null);
-            openXmlElementArray4[index4] = openXmlElement4;
-            sp4.Append(openXmlElementArray4);
-            SectionProperties sectionProperties2 = nSp;
-            OpenXmlElement[] openXmlElementArray5 = new OpenXmlElement[1];
-            int index5 = 0;
-            IEnumerable<DocGrid> source4 = element.Elements<DocGrid>();
-            OpenXmlElement openXmlElement5 = (source4 != null ? source4.FirstOrDefault()?.CloneNode(true) : null);
-            openXmlElementArray5[index5] = openXmlElement5;
-            sectionProperties2.Append(openXmlElementArray5);
+            newSectionProps.Append(new[] { element.Elements<FooterReference>()?.FirstOrDefault()?.CloneNode(true) });
+            newSectionProps.Append(new[] { element.Elements<PageSize>()?.FirstOrDefault()?.CloneNode(true) });
+            newSectionProps.Append(new[] { element.Elements<PageMargin>()?.FirstOrDefault()?.CloneNode(true) });
+            newSectionProps.Append(new[] { element.Elements<Columns>()?.FirstOrDefault()?.CloneNode(true) });
+            newSectionProps.Append(new[] { element.Elements<DocGrid>()?.FirstOrDefault()?.CloneNode(true) });
         }
     }
 }

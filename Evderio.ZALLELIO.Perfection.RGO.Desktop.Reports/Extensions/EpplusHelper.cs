@@ -57,9 +57,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
                 {
                     if (idx > 0)
                     {
-                        var rrs = row.size * idx;
-                        var cDif = rrs - sz;
-                        if (cDif >= extraSize)
+                        var levelSize = row.size * idx;
+                        var levelingExtra = levelSize - sz;
+                        if (levelingExtra >= extraSize)
                         {
                             break;
                         }
@@ -271,7 +271,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
 
         private static double ToExcelHeight(double pixelHeight, double border = cRowBorderWidth)
         {
-            return Convert.ToDouble(pixelHeight + cRowBorderWidth) / cRowHeightRatio;
+            return (pixelHeight + cRowBorderWidth) / cRowHeightRatio;
         }
 
         private static int ToPixelWidth(double excelWidth, double border = cColumnBorderWidth)
@@ -281,7 +281,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Extensions
 
         private static double ToExcelWidth(double pixelWidth, double border = cColumnBorderWidth)
         {
-            return Convert.ToDouble(pixelWidth + border) / cColumnWidthRatio;
+            return (pixelWidth + border) / cColumnWidthRatio;
         }
 
         private static string GetTextValue(ExcelRangeBase range)

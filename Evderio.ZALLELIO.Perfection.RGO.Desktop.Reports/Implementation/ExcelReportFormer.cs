@@ -19,7 +19,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
 
         private const string cTemplateName = "Шаблон ГО РИАЦ.xlsx";
         private const string cTitleSheetName = "3.0";
-        private const string cDataSeetName = "3.1";
+        private const string cDataSheetName = "3.1";
 
         public ExcelReportFormer(IStepNotifier stepNotifier = null, ILogKeeper logKeeper = null)
         {
@@ -44,9 +44,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
                 return;
             }
             byte[] reportContent;
-            using (var templateExcelPcg = GetTemplate(templatePath))
+            using (var template = GetTemplate(templatePath))
             {
-                reportContent = FillReport(form3_0, form3_1, templateExcelPcg);
+                reportContent = FillReport(form3_0, form3_1, template);
             }
             try
             {
@@ -86,7 +86,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
         {
             var headSheet = reportTemplate.Workbook.Worksheets.Where(x => x.Name.Trim().ToLower() == cTitleSheetName).FirstOrDefault();
             FillHead(headSheet, form3_0);
-            var bodySheet = reportTemplate.Workbook.Worksheets.Where(x => x.Name.Trim().ToLower() == cDataSeetName).FirstOrDefault();
+            var bodySheet = reportTemplate.Workbook.Worksheets.Where(x => x.Name.Trim().ToLower() == cDataSheetName).FirstOrDefault();
             FillBody(bodySheet, form3_1);
             byte[] buffer;
             using (var stream = new MemoryStream())
@@ -113,9 +113,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
 
         private ExcelPackage GetTemplate(string path)
         {
-            var finfo = new FileInfo(path);
-            var templateExcelPcg = new ExcelPackage(finfo, false);
-            return templateExcelPcg;
+            return new ExcelPackage(new FileInfo(path), false);
         }
         
         public void StepInit()

@@ -48,11 +48,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
 
             var template = GetTemplate(templatePath);
             var result = FillReport(form3_0, form3_1, template);
-            var fullPath = savePath;
-
             try
             {
-                File.WriteAllBytes(fullPath, result);
+                File.WriteAllBytes(savePath, result);
             }
             catch (Exception ex)
             {
@@ -66,7 +64,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports.Implementation
             {
                 try
                 {
-                    Process.Start(fullPath);
+                    Process.Start(savePath);
                 }
                 catch (Exception ex2)
                 {

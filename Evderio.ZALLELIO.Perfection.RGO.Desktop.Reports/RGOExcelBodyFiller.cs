@@ -34,12 +34,12 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
             mLogKeeper = logKeeper;
         }
 
-        public void Fill(ExcelWorksheet headSheet, List<OrganizationReport> orgsData)
+        public void Fill(ExcelWorksheet bodySheet, List<OrganizationReport> orgsData)
         {
             //Получение индексов колллонок и названий заголовков
             for (int j = 1; j < cColumnsEnd; j++)
             {
-                string header = headSheet.Cells[cHeaderRow, j].Value?.ToString()?.Trim()?.ToLower();
+                string header = bodySheet.Cells[cHeaderRow, j].Value?.ToString()?.Trim()?.ToLower();
                 if (header == null)
                 {
                     continue;
@@ -55,15 +55,15 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
             foreach (var item in orgsData)
             {
                 int j = i++;
-                FillCell(headSheet, recordNumber, "п.п.", j);
-                FillCell(headSheet, recordNumber, "рег.№", string.IsNullOrEmpty(item.RegistrationNumber) ? "-" : item.RegistrationNumber);
-                FillCell(headSheet, recordNumber, "код окпо", item.OKPO);
-                FillCell(headSheet, recordNumber, "наименование организации", item.Name);
-                FillCell(headSheet, recordNumber, "сведения о лицензии (лицензиях) и/или решении о регистрации", item.Documents);
-                FillCell(headSheet, recordNumber, "количество отчетных форм по инвентаризации", item.InventarisationCount);
-                FillCell(headSheet, recordNumber, "количество форм оперативных отчетов (кроме инвентаризации)", item.OperationalFormCount);
-                FillCell(headSheet, recordNumber, "количество форм годового отчета", item.AnnualFormCount);
-                FillCell(headSheet, recordNumber, "примечание", item.DeregistrationDate.HasValue ? $"Снято с регистрации {item.DeregistrationDate.ToRusDateStringFormat()}" : "",
+                FillCell(bodySheet, recordNumber, "п.п.", j);
+                FillCell(bodySheet, recordNumber, "рег.№", string.IsNullOrEmpty(item.RegistrationNumber) ? "-" : item.RegistrationNumber);
+                FillCell(bodySheet, recordNumber, "код окпо", item.OKPO);
+                FillCell(bodySheet, recordNumber, "наименование организации", item.Name);
+                FillCell(bodySheet, recordNumber, "сведения о лицензии (лицензиях) и/или решении о регистрации", item.Documents);
+                FillCell(bodySheet, recordNumber, "количество отчетных форм по инвентаризации", item.InventarisationCount);
+                FillCell(bodySheet, recordNumber, "количество форм оперативных отчетов (кроме инвентаризации)", item.OperationalFormCount);
+                FillCell(bodySheet, recordNumber, "количество форм годового отчета", item.AnnualFormCount);
+                FillCell(bodySheet, recordNumber, "примечание", item.DeregistrationDate.HasValue ? $"Снято с регистрации {item.DeregistrationDate.ToRusDateStringFormat()}" : "",
                     x => x.AutoFitColumnWidth(true));
                 recordNumber++;
             }
@@ -72,9 +72,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.Reports
         private void FillCell(ExcelWorksheet worksheet, int index, string fieldName, object value, Action<ExcelRangeBase> additionStyle = null)
         {
             ExcelColor colorFromTheme = worksheet.Cells[1, 1].Style.Border.Bottom.Color;
-            var sborderColor = string.IsNullOrEmpty(colorFromTheme.Rgb) ? Color.Black : System.Drawing.ColorTranslator.FromHtml("#" + colorFromTheme.Rgb);
+            var borderColor = string.IsNullOrEmpty(colorFromTheme.Rgb) ? Color.Black : System.Drawing.ColorTranslator.FromHtml("#" + colorFromTheme.Rgb);
             var range = worksheet.Cells[index, mHeaders[fieldName]];
-            range.Style.Border.BorderAround(ExcelBorderStyle.Thin, sborderColor);
+            range.Style.Border.BorderAround(ExcelBorderStyle.Thin, borderColor);
             range.Value = value;
             if (additionStyle == null)
             {
