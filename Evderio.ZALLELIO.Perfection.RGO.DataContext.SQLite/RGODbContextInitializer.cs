@@ -12,7 +12,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
         }
         protected override void Seed(SQLiteContext context)
         {
-            var SL = new System.Collections.Generic.List<SubjectRF> { 
+            var subjects = new System.Collections.Generic.List<SubjectRF> { 
                     new SubjectRF { Code = 1 , Name = "Республика Адыгея" }
                     , new SubjectRF { Code = 2 , Name = "Республика Башкортостан" }
                     , new  SubjectRF { Code = 3 , Name = "Республика Бурятия" }
@@ -99,8 +99,8 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
                     , new  SubjectRF { Code = 91, Name = "Республика Крым" }
                     , new  SubjectRF { Code = 92, Name = "г. Севастополь" }
              };
-            SL = SL.OrderBy(x => x.Code).ToList();
-            context.Set<SubjectRF>().AddRange(SL);
+            subjects = subjects.OrderBy(x => x.Code).ToList();
+            context.Set<SubjectRF>().AddRange(subjects);
         }
     }
 

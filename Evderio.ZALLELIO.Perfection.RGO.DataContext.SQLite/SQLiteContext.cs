@@ -9,7 +9,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
 {
     public class SQLiteContext : BaseContext, IContext
     {
-        public SQLiteContext(string mConnectionString) : base(new SQLiteConnection() { ConnectionString = mConnectionString }, true)
+        public SQLiteContext(string connectionString) : base(new SQLiteConnection() { ConnectionString = connectionString }, true)
         {
         }
 
@@ -17,8 +17,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
         {
             try
             {
-                RGODbContextInitializer RDbContextInitializer = new RGODbContextInitializer(modelBuilder);
-                Database.SetInitializer(RDbContextInitializer);
+                Database.SetInitializer(new RGODbContextInitializer(modelBuilder));
                 modelBuilder.Conventions.Remove<System.Data.Entity.ModelConfiguration.Conventions.PluralizingTableNameConvention>();
                 modelBuilder.Entity<SubjectRF>();
                 modelBuilder.Entity<Session>();

@@ -5,9 +5,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext.SQLite
     public class SQLiteContextFactory : IContextFactory
     {
         public string mConnectionString;
-        public SQLiteContextFactory(string connectioString)
+        public SQLiteContextFactory(string connectionString)
         {
-            mConnectionString = connectioString;
+            mConnectionString = connectionString;
         }
         public IContext GetContext()
         {

@@ -6,7 +6,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.DataContext
 {
     public class BaseContext:DbContext,IContext
     {
-        public BaseContext(DbConnection dbConnection,bool v): base(dbConnection,v)
+        public BaseContext(DbConnection dbConnection,bool contextOwnsConnection): base(dbConnection,contextOwnsConnection)
         {
             
         }
