@@ -16,13 +16,13 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.View
   {
     private IUnityContainer mContainer;
 
-    public OrganizationsDirectoryPage(IUnityContainer mContainer, int subjectCode)
+    public OrganizationsDirectoryPage(IUnityContainer container, int subjectCode)
     {
       InitializeComponent();
-      var _uow = mContainer.Resolve<IOUIVRIACEntityWorker>();
-      if (_uow != null)
+      var profileWorker = container.Resolve<IOUIVRIACEntityWorker>();
+      if (profileWorker != null)
       {
-        DataContext = new OUIVRIAC(_uow, subjectCode);
+        DataContext = new OUIVRIAC(profileWorker, subjectCode);
       }
     }
 

@@ -16,14 +16,14 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.View
   {
     private readonly IUnityContainer mContainer;
     private const string cDBName = "parameters.db";
-    private const string cSubFoldr = "TalnebexRGO";
+    private const string cSubFolder = "TalnebexRGO";
     
     public ReportGenerationPage()
     {
       InitializeComponent();
 
       string lPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-      lPath = System.IO.Path.Combine(lPath, cSubFoldr, cDBName);
+      lPath = System.IO.Path.Combine(lPath, cSubFolder, cDBName);
       string lConnectString = Properties.Settings.Default.ConnectString.Replace(cDBName, lPath);
       this.mContainer = ContainerCreator.CreateContainer(lConnectString);
       DataContext = mContainer.Resolve<IReportGenerationViewModel>();
@@ -31,10 +31,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.View
 
     private void ToDirectory_Click(object sender, RoutedEventArgs e)
     {
-      var mViewModel = DataContext as IReportGenerationViewModel;
-      if (mViewModel == null || mViewModel.RegionCode == 0)
+      var viewModel = DataContext as IReportGenerationViewModel;
+      if (viewModel == null || viewModel.RegionCode == 0)
         return;
-      NavigationService.Navigate(new OrganizationsDirectoryPage(mContainer, mViewModel.RegionCode)); 
+      NavigationService.Navigate(new OrganizationsDirectoryPage(mContainer, viewModel.RegionCode)); 
     }
 
     private void DatePicker_OnCalendarOpen(object sender, RoutedEventArgs e)

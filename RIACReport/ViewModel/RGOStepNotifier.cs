@@ -25,7 +25,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         /// Pending step ids. The list allows duplicates and Remove drops only the first match, so
         /// an id added twice needs two ends.
         /// </summary>
-        private List<Guid> mSteppers = new List<Guid>();
+        private List<Guid> mPendingSteps = new List<Guid>();
 
         public RGOStepNotifier()
         {
@@ -72,7 +72,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         /// </summary>
         public int StepsLeft
         {
-            get { return this.mSteppers.Count; }
+            get { return this.mPendingSteps.Count; }
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         /// <param name="stepId">Уникальный идентификатор шага.</param>
         public void AddStep(Guid stepId)
         {
-            this.mSteppers.Add(stepId);
+            this.mPendingSteps.Add(stepId);
             // Incrementing through the setter raises PropertyChanged for TotalSteps and StepsLeft
             // before OnStepChange fires.
             this.TotalSteps++;
@@ -163,7 +163,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
             {
                 // Removing an id that is not pending changes nothing, yet the change and end
                 // events are still raised.
-                this.mSteppers.Remove(stepId);
+                this.mPendingSteps.Remove(stepId);
                 this.OnPropertyChanged("StepsLeft");
                 this.RiseChange();
                 this.RiseOnEndEvent(notification);
@@ -182,7 +182,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         {
             try
             {
-                this.mSteppers.Remove(stepId);
+                this.mPendingSteps.Remove(stepId);
                 // The total is decremented whether or not the id was found in the list.
                 this.TotalSteps--;
                 this.RiseChange();
@@ -202,7 +202,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         {
             // Ids never passed to AddStep are ignored, so a start notice needs a prior AddStep for
             // the same id.
-            if (this.mSteppers.IndexOf(stepId) == -1)
+            if (this.mPendingSteps.IndexOf(stepId) == -1)
             {
                 return;
             }
@@ -216,7 +216,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         {
             // The pending list is replaced by a new one. Reset raises PropertyChanged for the
             // counters and the step text, but it raises no OnStepChange.
-            this.mSteppers = new List<Guid>();
+            this.mPendingSteps = new List<Guid>();
             this.TotalSteps = 0;
             this.CurrentStep = "";
         }

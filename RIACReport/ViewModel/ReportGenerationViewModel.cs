@@ -59,10 +59,10 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         private const string cHelpFileName = "RGOHelp.pdf";
 
         // Признак включения в отчет документа MS Word
-        private const int mDocTypeWordReport = 1;
+        private const int cDocTypeWordReport = 1;
 
         // Признак включения в отчет документа MS Excel
-        private const int mDocTypeExcelReport = 2;
+        private const int cDocTypeExcelReport = 2;
 
         // Сообщения об ошибках проверки данных
         private const string INVALID_SUBJECT_CODE = "no subject selected";
@@ -699,7 +699,7 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
             {
                 // DocumentType is a bit set in which value 1 is Word and 2 is Excel. So 3 means
                 // both, and 0 means neither, which Check rejects.
-                return (mCurrentSession.DocumentType & mDocTypeWordReport) == mDocTypeWordReport;
+                return (mCurrentSession.DocumentType & cDocTypeWordReport) == cDocTypeWordReport;
             }
 
             set
@@ -707,9 +707,9 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
                 // XOR toggles the Word bit only when the requested state differs, so setting the
                 // current value leaves DocumentType alone. Example: DocumentType 3 with WordReport
                 // set to false becomes 3 ^ 1 = 2, Excel only.
-                if (value != (((mCurrentSession.DocumentType & mDocTypeWordReport) == mDocTypeWordReport)))
+                if (value != (((mCurrentSession.DocumentType & cDocTypeWordReport) == cDocTypeWordReport)))
                 {
-                    mCurrentSession.DocumentType ^= mDocTypeWordReport;
+                    mCurrentSession.DocumentType ^= cDocTypeWordReport;
                 }
 
                 OnPropertyChanged();
@@ -723,16 +723,16 @@ namespace Evderio.ZALLELIO.Perfection.RGO.Desktop.ViewModel
         {
             get
             {
-                return (mCurrentSession.DocumentType & mDocTypeExcelReport) == mDocTypeExcelReport;
+                return (mCurrentSession.DocumentType & cDocTypeExcelReport) == cDocTypeExcelReport;
             }
 
             set
             {
                 // Same toggle for the Excel bit, e.g. DocumentType 1 with ExcelReport set to true
                 // becomes 1 ^ 2 = 3.
-                if (value != (((mCurrentSession.DocumentType & mDocTypeExcelReport) == mDocTypeExcelReport)))
+                if (value != (((mCurrentSession.DocumentType & cDocTypeExcelReport) == cDocTypeExcelReport)))
                 {
-                    mCurrentSession.DocumentType ^= mDocTypeExcelReport;
+                    mCurrentSession.DocumentType ^= cDocTypeExcelReport;
                 }
 
                 OnPropertyChanged();
