@@ -4,8 +4,8 @@
  * setter updates the working copy and calls OnPropertyChanged, which compares the copy with the
  * snapshot to recompute IsNotAllowedToSave before it notifies the view. The indexer checks fields
  * by name so the view can show errors. The clear command blanks one tab's group of fields through
- * those same setters. The save command copies the working values into the snapshot, passes them to
- * the worker and recomputes the flag, and the help command opens a PDF stored beside the
+ * those same setters. The save command passes the working values to the worker, copies them into
+ * the snapshot and recomputes the flag, and the help command opens a PDF stored beside the
  * executable.
  */
 using System;
